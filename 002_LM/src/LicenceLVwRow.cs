@@ -17,6 +17,8 @@ namespace LM
         /// </summary>
         public LicenceLVwRow()
         {
+            // A row made this way binds a new licence record of its own.
+            theLicence = new DataProvider.LicenceKeyDetail();
         }
 
         /// <summary>
@@ -51,21 +53,16 @@ namespace LM
         {
             get
             {
-                // Every accessor reads or writes through theLicence, so a row built with the
-                // default constructor throws NullReferenceException until a licence is bound.
+                // Every accessor reads or writes through theLicence.
                 return theLicence.ProductName;
             }
             set
             {
                 // Trim the property string prior to storing it in the bound 
-                // LIcenceDetail instance
+                // LIcenceDetail instance. Inner spaces stay, so "Pro Suite " is stored as
+                // "Pro Suite". A null value throws here before the bound licence is touched.
                 string s = value;
-                // The name is cut at the first space, not trimmed, so "Pro Suite" is stored as
-                // "Pro" and anything after an inner space is lost. A null value throws here before
-                // the bound licence is touched.
-                int iPos = s.IndexOf(' ');
-                // When there is no space, IndexOf returns -1 and the value is stored unchanged.
-                theLicence.ProductName = iPos >= 0 ? s.Remove(iPos) : s;
+                theLicence.ProductName = s.TrimEnd();
             }
         }
 
@@ -177,9 +174,8 @@ namespace LM
             // stored back, so calling this method changes the bound record. The other component
             // name is compared as passed.
             iPos1 = theLicence.ComponentName.IndexOf('\0');
-            // A NUL at index 0 is left in place, because cutting there would leave an empty
-            // component name; such a name then compares unequal to any clean name.
-            if (iPos1 > 0)
+            // A NUL at index 0 is cut too, leaving an empty component name.
+            if (iPos1 >= 0)
             {
                 // Substring(0, iPos1) keeps the characters before the NUL, e.g. "ABC\0\0\0"
                 // becomes "ABC".
