@@ -68,4 +68,69 @@ BEGIN
     SET RowCount = FOUND_ROWS();
 END //
 
+-- Customers whose name contains CustName
+CREATE PROCEDURE CustomerListByName_Get(IN CustName TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    SELECT c.CustomerID, c.CustomerName, c.AddressLine1, c.AddressLine2, c.City, c.PostCode, c.ProvStateCode, c.Country
+    FROM Customer c WHERE LOCATE(CustName, c.CustomerName) > 0 ORDER BY c.CustomerName, c.CustomerID;
+    SET RowCount = FOUND_ROWS();
+END //
+
+CREATE PROCEDURE CustomerByID_Get(IN CustID INT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    SELECT c.CustomerID, c.CustomerName, c.AddressLine1, c.AddressLine2, c.City, c.PostCode, c.ProvStateCode, c.Country
+    FROM Customer c WHERE c.CustomerID = CustID;
+    SET RowCount = FOUND_ROWS();
+END //
+
+-- Output = the new CustomerID
+CREATE PROCEDURE CustomerDetail_Create(IN CustomerName TEXT, IN AddressLine1 TEXT, IN AddressLine2 TEXT, IN City TEXT,
+    IN PostCode TEXT, IN ProvStateCode TEXT, IN Country TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    INSERT INTO Customer (CustomerName, AddressLine1, AddressLine2, City, PostCode, ProvStateCode, Country)
+    VALUES (CustomerName, AddressLine1, AddressLine2, City, PostCode, ProvStateCode, Country);
+    SET RowCount = ROW_COUNT(), Output = LAST_INSERT_ID();
+END //
+
+-- A web sign-up: address lines may be NULL; Output = the new CustomerID
+CREATE PROCEDURE WebCustomerDetail_Create(IN CustomerName TEXT, IN AddressLine1 TEXT, IN AddressLine2 TEXT, IN City TEXT,
+    IN Country TEXT, IN EmailAddress TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    INSERT INTO Customer (CustomerName, AddressLine1, AddressLine2, City, Country, EmailAddress)
+    VALUES (CustomerName, AddressLine1, AddressLine2, City, Country, EmailAddress);
+    SET RowCount = ROW_COUNT(), Output = LAST_INSERT_ID();
+END //
+
+-- Output = the rows changed
+CREATE PROCEDURE CustomerDetail_Update(IN CustID INT, IN CustomerName TEXT, IN AddressLine1 TEXT, IN AddressLine2 TEXT,
+    IN City TEXT, IN PostCode TEXT, IN ProvStateCode TEXT, IN Country TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    UPDATE Customer c
+    SET c.CustomerName = CustomerName, c.AddressLine1 = AddressLine1, c.AddressLine2 = AddressLine2, c.City = City,
+        c.PostCode = PostCode, c.ProvStateCode = ProvStateCode, c.Country = Country
+    WHERE c.CustomerID = CustID;
+    SET Output = ROW_COUNT(), RowCount = Output;
+END //
+
+-- Output = the rows deleted
+CREATE PROCEDURE CustomerByID_Delete(IN CustID INT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    DELETE FROM Customer WHERE Customer.CustomerID = CustID;
+    SET Output = ROW_COUNT(), RowCount = Output;
+END //
+
+-- Output = the matching customer's ID, 0 when none
+CREATE PROCEDURE CustomerExists_Lookup(IN CustomerName TEXT, IN City TEXT, IN Country TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    SELECT COUNT(*), COALESCE(MIN(c.CustomerID), 0) INTO RowCount, Output
+    FROM Customer c WHERE c.CustomerName = CustomerName AND c.City = City AND c.Country = Country;
+END //
+
+-- Output = 1 when the customer holds a licence, else 0
+CREATE PROCEDURE CustomerProductLicenseRecords_Exist(IN CustID INT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    SELECT COUNT(*) INTO RowCount FROM LicenceDetail l WHERE l.CustomerID = CustID;
+    SET Output = RowCount > 0;
+END //
+
 DELIMITER ;
