@@ -133,4 +133,80 @@ BEGIN
     SET Output = RowCount > 0;
 END //
 
+-- The licences of one key, with their customer (there may be none) and product
+CREATE PROCEDURE LicenceDetailByID_Get(IN KeyDCID TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    SELECT l.KeyDCID, l.IsGUID, l.DealerName, l.CustomerID, c.CustomerName, c.City, c.ProvStateCode, l.ProductID,
+           p.ProductName, p.ProductVerNum, p.ProductLevelNum, l.ExpiryDate, l.LicenceCount, l.LastRunDate,
+           p.ComponentID, l.MachineID, l.Password
+    FROM LicenceDetail l
+    JOIN Product p ON p.ProductID = l.ProductID
+    LEFT JOIN Customer c ON c.CustomerID = l.CustomerID
+    WHERE l.KeyDCID = KeyDCID
+    ORDER BY l.ProductID;
+    SET RowCount = FOUND_ROWS();
+END //
+
+-- Licences by selection: a NULL filter matches all, the dates bound the expiry date
+CREATE PROCEDURE LicenceDetail_Get(IN StartDate DATETIME, IN EndDate DATETIME, IN DealerName TEXT, IN CustomerID INT,
+    IN ProductID INT, IN MachineID TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    SELECT l.KeyDCID, c.CustomerName, c.City, c.ProvStateCode, p.ProductName, l.ExpiryDate, l.LicenceCount,
+           l.DealerName, l.LastRunDate, l.MachineID, l.Password, p.ProductVerNum
+    FROM LicenceDetail l
+    JOIN Product p ON p.ProductID = l.ProductID
+    LEFT JOIN Customer c ON c.CustomerID = l.CustomerID
+    WHERE (StartDate IS NULL OR l.ExpiryDate >= StartDate) AND (EndDate IS NULL OR l.ExpiryDate <= EndDate)
+      AND (DealerName IS NULL OR l.DealerName = DealerName) AND (CustomerID IS NULL OR l.CustomerID = CustomerID)
+      AND (ProductID IS NULL OR l.ProductID = ProductID) AND (MachineID IS NULL OR l.MachineID = MachineID)
+    ORDER BY l.KeyDCID, l.ProductID;
+    SET RowCount = FOUND_ROWS();
+END //
+
+-- The licence of KeyDCID and ProductID takes the values sent, moving to NewProductID when one is given;
+-- NewCustomer is taken and changes nothing. RowCount = the rows changed
+CREATE PROCEDURE LicenceDetail_Update(IN KeyDCID TEXT, IN IsGUID BOOLEAN, IN DealerName TEXT, IN CustomerID INT,
+    IN NewCustomer BOOLEAN, IN ProductID INT, IN NewProductID INT, IN ExpiryDate DATETIME, IN LicenceCount INT,
+    IN MachineID TEXT, IN Password TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    UPDATE LicenceDetail l
+    SET l.IsGUID = IsGUID, l.DealerName = DealerName, l.CustomerID = CustomerID,
+        l.ProductID = IF(NewProductID > 0, NewProductID, l.ProductID), l.ExpiryDate = ExpiryDate,
+        l.LicenceCount = LicenceCount, l.MachineID = MachineID, l.Password = Password
+    WHERE l.KeyDCID = KeyDCID AND l.ProductID = ProductID;
+    SET RowCount = ROW_COUNT(), Output = RowCount;
+END //
+
+-- GUIDCount new licences, each under a new GUID key, returned as NewGUID
+CREATE PROCEDURE LicenceDetail_Create_Multiple_GUIDs(IN GUIDCount INT, IN DealerName TEXT, IN ProductID INT,
+    IN CustomerID INT, IN ExpiryDate DATETIME, IN LicenceCount INT, IN MachineID TEXT, IN Password TEXT,
+    OUT RowCount INT, OUT Output INT)
+BEGIN
+    DECLARE iMade INT DEFAULT 0;
+    DECLARE sKey VARCHAR(36);
+    DECLARE sKeys TEXT DEFAULT '';
+    WHILE iMade < GUIDCount DO
+        SET sKey = UUID();
+        INSERT INTO LicenceDetail (KeyDCID, ProductID, IsGUID, DealerName, CustomerID, ExpiryDate, LicenceCount, MachineID, Password)
+        VALUES (sKey, ProductID, 1, DealerName, CustomerID, ExpiryDate, LicenceCount, MachineID, Password);
+        SET sKeys = CONCAT(sKeys, ',', sKey), iMade = iMade + 1;
+    END WHILE;
+    SELECT l.KeyDCID AS NewGUID FROM LicenceDetail l WHERE FIND_IN_SET(l.KeyDCID, sKeys) > 0 ORDER BY l.KeyDCID;
+    SET RowCount = FOUND_ROWS();
+END //
+
+-- Output = the rows deleted
+CREATE PROCEDURE LicenceDetail_Delete(IN KeyDCID TEXT, IN ProductID INT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    DELETE FROM LicenceDetail WHERE LicenceDetail.KeyDCID = KeyDCID AND LicenceDetail.ProductID = ProductID;
+    SET Output = ROW_COUNT(), RowCount = Output;
+END //
+
+-- Output = the number of licences under that key
+CREATE PROCEDURE LicenceDetail_Lookup(IN KeyDCID TEXT, OUT RowCount INT, OUT Output INT)
+BEGIN
+    SELECT COUNT(*) INTO Output FROM LicenceDetail l WHERE l.KeyDCID = KeyDCID;
+    SET RowCount = Output;
+END //
+
 DELIMITER ;

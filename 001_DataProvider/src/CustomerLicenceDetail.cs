@@ -33,7 +33,7 @@ namespace DataProvider
 
 		/// <summary>
 		/// -1 means "no customer", and the selection and update builders send DBNull for it. GUID
-		/// creation treats any value of 0 or less that way, and Clone stores 0, not -1, for a null
+		/// creation treats any value of 0 or less that way, and Clone stores -1 for a null
 		/// CustomerID.
 		/// </summary>
 		private int iCustomerID = -1;
@@ -883,9 +883,8 @@ namespace DataProvider
 				Me[i].IsGUID			=	Convert.ToBoolean(Entity.DataSetObj.Tables[0].Rows[i].ItemArray[Entity.DataSetObj.Tables[0].Columns["IsGUID"].Ordinal]); 
 				Me[i].DealerName		=	Convert.ToString(Entity.DataSetObj.Tables[0].Rows[i].ItemArray[Entity.DataSetObj.Tables[0].Columns["DealerName"].Ordinal]);
 
-				// A null customer becomes 0 here. SetUpdateParams sends that as a real value,
-				// since it maps only -1 to DBNull.
-				Me[i].CustomerID		=   0;
+				// A null customer becomes -1 here, which SetUpdateParams sends as DBNull.
+				Me[i].CustomerID		=   -1;
 
 				if(Entity.DataSetObj.Tables[0].Rows[i].ItemArray[Entity.DataSetObj.Tables[0].Columns["CustomerID"].Ordinal] != DBNull.Value)
 					Me[i].CustomerID		=	Convert.ToInt32(Entity.DataSetObj.Tables[0].Rows[i].ItemArray[Entity.DataSetObj.Tables[0].Columns["CustomerID"].Ordinal]);
