@@ -54,9 +54,8 @@ public class ConnectionTests
         Assert.Equal((1, "2.1.0", new DateTime(2027, 6, 30), 5), (lkdKey.Me[0].PartitionNumber, lvrRow.ProductVersion, lvrRow.ExpiryDate, lvrRow.LicenceCount));
         Assert.Equal((2, "Viewer", "", new DateTime(2027, 12, 31, 10, 0, 0)), (lkdKey.Me[1].PartitionNumber, lkdKey.Me[1].ProductName, lkdKey.Me[1].ComponentName, lkdKey.Me[1].ExpiryDate));
 
-        LicenceKeyDetail lkdUnknown = new LicenceKeyDetail();
-        Assert.Equal(0, lkdUnknown.GetAll("KEY-NONE"));
-        Assert.Null(lkdUnknown.Me);
+        Assert.Equal(0, lkdKey.GetAll("KEY-NONE"));
+        Assert.Null(lkdKey.Me);
         lkdKey.Terminate();
     }
 }

@@ -42,6 +42,9 @@ public class CustomerTests : IDisposable
         Assert.Equal(2, cuList.Get(ref sName));
         Assert.Equal(2, cuList.Me.Length);
         Assert.Contains(cuList.Me, c => c.ID == cuSecond.ID && c.City == "York" && c.PostCode == "LS1 1AA" && c.ProvState == "WY");
+        sName = sTag + " Nobody";
+        Assert.Equal(0, cuList.Get(ref sName));
+        Assert.Null(cuList.Me);
 
         Customer cuOne = new Customer();
         Assert.Equal(1, cuOne.Get(cuFirst.ID));

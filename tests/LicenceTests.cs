@@ -71,6 +71,9 @@ public class LicenceTests : IDisposable
 
         CustomerLicenceDetail cldAll = new CustomerLicenceDetail();
         Assert.Equal(Convert.ToInt32(Database.Run("SELECT COUNT(*) FROM LicenceDetail")), cldAll.GetBySelection());
+        cldAll.DealerName = "No " + sDealer;
+        Assert.Equal(0, cldAll.GetBySelection());
+        Assert.Null(cldAll.Me);
 
         Func<Action<CustomerLicenceDetail>, string> Select = actFilter =>
         {
@@ -127,8 +130,11 @@ public class LicenceTests : IDisposable
         Assert.Equal(1, cldKey.Lookup());
         Assert.Equal(2, Read(sKeyDCID).ProductID);
 
+        Assert.Equal(1, cldKey.GetAllByID());
         cldKey.KeyDCID = "NO-SUCH-KEY";
         Assert.Equal(0, cldKey.Lookup());
+        Assert.Equal(0, cldKey.GetAllByID());
+        Assert.Null(cldKey.Me);
     }
 
     [Fact]

@@ -158,6 +158,9 @@ namespace DataProvider
                 // Fill The Dataset
                 Entity.Fill();
 
+                // Clear Any Earlier Result
+                Me = null;
+
                 // Check That The Proc Returns Data
                 if (!HasData(Entity.DataSetObj))
                 {

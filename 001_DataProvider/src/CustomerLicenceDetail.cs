@@ -736,7 +736,7 @@ namespace DataProvider
 		/// <summary>
 		/// Runs the update inside a transaction begun on Entity.ConObj. The transaction is attached
 		/// to CmdObj before Entity.Cmd() runs and the parameters are added. On failure it is rolled
-		/// back when one exists.
+		/// back when it is still pending.
 		/// </summary>
 		public int Update()
 		{
@@ -758,7 +758,7 @@ namespace DataProvider
 			}
 			catch(Exception exception)
 			{
-				if(Entity.TransActObj != null)
+				if(Entity.TransActObj != null && Entity.TransActObj.Connection != null)
 					Entity.TransActObj.Rollback();
 
 				throw new Exception(exception.Message);
@@ -779,7 +779,8 @@ namespace DataProvider
 
 				Entity.Cmd();
 
-				SetMultipleGUIDCreate_Params();
+				if(!SetMultipleGUIDCreate_Params())
+					throw new Exception("GUIDCount and ProductID must be above 0 and DealerName must be set.");
 				Entity.Fill();
 				Clone_GetGUIDListResult();
 
@@ -790,7 +791,7 @@ namespace DataProvider
 			}
 			catch(Exception exception)
 			{
-				if(Entity.TransActObj != null)
+				if(Entity.TransActObj != null && Entity.TransActObj.Connection != null)
 					Entity.TransActObj.Rollback();
 
 				throw new Exception(exception.Message);
@@ -821,7 +822,7 @@ namespace DataProvider
 			}
 			catch(Exception exception)
 			{
-				if(Entity.TransActObj != null)
+				if(Entity.TransActObj != null && Entity.TransActObj.Connection != null)
 					Entity.TransActObj.Rollback();
 
 				throw new Exception(exception.Message);
@@ -863,7 +864,7 @@ namespace DataProvider
 		#region Clone Routine
 		/// <summary>
 		/// Fills Me with one new record per row of the first table of Entity.DataSetObj. With no
-		/// table or no rows, Me is left as it was, so an earlier result stays in place. Every
+		/// table or no rows, Me is set to null, so no earlier result stays in place. Every
 		/// column named below must exist, or Columns[...] returns null and the ordinal lookup
 		/// throws. Only CustomerID, LastRunDate, ComponentID, MachineID and Password are guarded
 		/// against DBNull. For the other columns, Convert.ToInt32, ToBoolean and ToDateTime throw
@@ -871,6 +872,8 @@ namespace DataProvider
 		/// </summary>
 		private void Clone()
 		{
+			Me	= null;
+
 			if (!HasData(Entity.DataSetObj))
 				return; 
             
@@ -928,6 +931,8 @@ namespace DataProvider
 		/// </summary>
 		private void Clone_GetBySelectionResult()
 		{
+			Me	= null;
+
 			if (!HasData(Entity.DataSetObj))
 				return; 
             

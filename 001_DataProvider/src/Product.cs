@@ -148,6 +148,9 @@ namespace DataProvider
 
         private void Clone()
         {
+            // Clear Any Earlier Result
+            Me = null;
+
             // Check That The Proc Returns Data
             if (!HasData(Entity.DataSetObj))
             {
