@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts what the DataProvider needs on this machine: MariaDB (installed from Debian's packages when
-# missing) with the database lm made afresh from 001_DataProvider/LicenceDB.sql, and the SQL Server
+# missing) with the database lm made afresh from DataProvider/LicenceDB.sql, and the SQL Server
 # stand-in (stubs/SqlServer) in the background on 127.0.0.1:${SQLSTUB_PORT:-14330}, its output in
 # stubs/SqlServer/standin.log and its process id in stubs/SqlServer/standin.pid. Returns once it listens.
 set -euo pipefail
@@ -17,7 +17,7 @@ if ! mariadb-admin ping --silent >/dev/null 2>&1; then
 fi
 mariadb -e "DROP DATABASE IF EXISTS lm; CREATE DATABASE lm;
     CREATE OR REPLACE USER 'lm'@'localhost' IDENTIFIED BY 'lm'; GRANT ALL ON lm.* TO 'lm'@'localhost';"
-mariadb lm < 001_DataProvider/LicenceDB.sql
+mariadb lm < DataProvider/LicenceDB.sql
 
 pidfile=stubs/SqlServer/standin.pid
 [ -f "$pidfile" ] && kill "$(cat "$pidfile")" 2>/dev/null || true

@@ -1,6 +1,6 @@
 // Example: connects through the gateway at the address on the command line, prints the products and
 // what the licence key on the command line should hold, partition by partition.
-// Usage: dotnet run --project 003_Example -- <gateway address> <licence key>
+// Usage: dotnet run --project Example -- <gateway address> <licence key>
 
 using System;
 using DataProvider;
