@@ -681,15 +681,15 @@ namespace DataProvider
         {
             // Initialize The Webservices Location, Class Instantiations
 
-            NewGateway bPswd = new NewGateway();
+            NewGateway ngAgent = new NewGateway();
             string sPath = "http://" + Entity.IPAddress + "/NewGateway/NewGateway.asmx";
-            bPswd.Url = sPath;
+            ngAgent.Url = sPath;
 
             // Check Password
-            bool bResult = bPswd.Check("GATEWAY_PASSWORD_PLACEHOLDER");
+            ngAgent.Check("GATEWAY_PASSWORD_PLACEHOLDER");
 
             // Get The Entity
-            Entity.Bent = bPswd.GetBent();
+            Entity.Bent = ngAgent.GetBent();
 
             // Initiate
             Entity.Initiate();
@@ -697,7 +697,7 @@ namespace DataProvider
             // Open Connection
             Entity.Connect();
 
-            bPswd = null;
+            ngAgent = null;
 
         }
 
