@@ -20,7 +20,7 @@ namespace DataProvider
         private string sProductVersion = "0.0.0";
         private int iProductLevel = -1;
         private string sComponentName = "Unassigned Component Name";
-        private DateTime sExpiryDate = new DateTime(1901, 1, 1);
+        private DateTime dtExpiryDate = CustomerLicenceDetail.NULL_DATE;
         private int iLicenceCount = -1;
         private bool bUpdateOnlyRequired; 
 
@@ -116,11 +116,11 @@ namespace DataProvider
         {
             get
             {
-                return sExpiryDate;
+                return dtExpiryDate;
             }
             set
             {
-                this.sExpiryDate = value;
+                this.dtExpiryDate = value;
             }
         }
 
