@@ -6,7 +6,7 @@ using System.Data.SqlTypes;
 namespace DataProvider
 {
 	/// <summary>
-	/// Summary description for CustomerLicence_Detail.
+	/// Summary description for CustomerLicenceDetail.
 	/// </summary>
 	/// 
 

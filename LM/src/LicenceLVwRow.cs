@@ -59,10 +59,9 @@ namespace LM
             set
             {
                 // Trim the property string prior to storing it in the bound 
-                // LIcenceDetail instance. Inner spaces stay, so "Pro Suite " is stored as
+                // LicenceKeyDetail instance. Inner spaces stay, so "Pro Suite " is stored as
                 // "Pro Suite". A null value throws here before the bound licence is touched.
-                string s = value;
-                theLicence.ProductName = s.TrimEnd();
+                theLicence.ProductName = value.TrimEnd();
             }
         }
 
